@@ -50,7 +50,6 @@ public class GameManager : MonoBehaviour
         // Escape keeps working.
         Time.timeScale = 0;
         StopPlayerMovement();
-        // Quitting to scene 0 while paused leaves timeScale at 0 and this flag true.
         gameIsPaused = true;
     }
 
@@ -72,6 +71,9 @@ public class GameManager : MonoBehaviour
     // Loads main menu
     public void GoToMainMenu()
     {
+        // Leaving from the pause menu must not start the next level paused
+        Time.timeScale = 1;
+        gameIsPaused = false;
         SceneManager.LoadScene(0);
     }
 

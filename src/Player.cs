@@ -122,12 +122,12 @@ public class Player : MonoBehaviour
             }
 
             // Holding F on food adds one energy per frame up to 100, so the refill rate depends on
-            // frame rate. The bar is set before the increment and shows one less than energy.
+            // frame rate. The bar is set after the increment, so it shows the energy.
             if (Input.GetKey("f")&& OnFood() && energy<100)
             {
                 Debug.Log("Feeding");
-                energyBar.setEnergy(energy);
                 energy++;
+                energyBar.setEnergy(energy);
             }
         }
         

@@ -13,7 +13,7 @@ public class StartPigeonDialogue : MonoBehaviour
     /// Freezes the player and shows the dialogue once; turning off the trigger collider stops a
     /// repeat.
     /// </summary>
-    public void StartPigeonDialogueFunction() //triggered on trigger enter
+    public void StartPigeonDialogueFunction()
     {
         // Stops player movement and disables circle collider trigger
         gameManager.StopPlayerMovement();
@@ -29,6 +29,15 @@ public class StartPigeonDialogue : MonoBehaviour
         dialogueBox.SetDialogue(dialogueLines);
         dialogueBox.StartDialogue();
     }
+
+    // Starts the dialogue when the player enters the trigger
+    void OnTriggerEnter2D(Collider2D collision){
+        if(collision.gameObject.tag == "Player")
+        {
+            StartPigeonDialogueFunction();
+        }
+    }
+
     void Update()
     {
         // Checks if dialogue boz is active, and checkActive is true (starts false)
