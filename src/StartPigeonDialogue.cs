@@ -13,7 +13,7 @@ public class StartPigeonDialogue : MonoBehaviour
     /// Freezes the player and shows the dialogue once; turning off the trigger collider stops a
     /// repeat.
     /// </summary>
-    public void StartPigeonDialogueFunction()
+    public void StartPigeonDialogueFunction() //triggered on trigger enter
     {
         // Stops player movement and disables circle collider trigger
         gameManager.StopPlayerMovement();
