@@ -94,7 +94,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour behaviour in obj.GetComponents<MonoBehaviour>())
                 {
-                    if (obj.activeInHierarchy && behaviour.enabled && !obj.destroyed && when(behaviour))
+                    if (obj.activeInHierarchy && behaviour.enabled && when(behaviour))
                     {
                         Invoke(behaviour, method, null);
                     }
