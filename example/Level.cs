@@ -21,10 +21,8 @@ public static class Level
     static void Build(bool player)
     {
         At<BoxCollider2D>("Ground", 8, -0.5f, 96, 1).layer = 6;
-        GameObject bread = At<PolygonCollider2D>("Bread", 10, 0.25f, 0.8f, 0.5f);
-        bread.tag = "Grabbable";
-        bread.layer = 8;
-        bread.AddComponent<GrabItem>().Set("rb", Body(bread, false));
+        GameObject bread = Grabbable("Bread", 10);
+        Grabbable("Twig", -16);
 
         GameObject bird = At<BoxCollider2D>("Bird", -8, 0.5f, 0.8f, 1);
         bird.tag = "Player";
@@ -78,7 +76,7 @@ public static class Level
         UnityEvent fed = new UnityEvent();
         fed.AddListener(exit.IncreaseCompletedObjectives);
         fed.AddListener(manager.EnablePassthroughObjectScript);
-        GameObject cat = At<BoxCollider2D>("Cat", 20, 2);
+        GameObject cat = At<BoxCollider2D>("Cat", 20, 0.5f);
         cat.tag = "Hostile";
         cat.transform.localEulerAngles = new Vector3(0, 180, 0);
         cat.AddComponent<Cat>().Set("rb", Body(cat, true), "attackRange", 5f, "moveSpeed", 6f, "player", bird.transform, "anim", cat.AddComponent<Animator>(), "groundCheck", Child("GroundCheck", cat, -0.5f), "groundLayer", ground, "food", new[] { bread.transform }, "selectedEvents", fed);
@@ -112,6 +110,15 @@ public static class Level
         GameObject obj = new GameObject(name);
         obj.transform.position = new Vector3(x, y, 0);
         return obj;
+    }
+
+    static GameObject Grabbable(string name, float x)
+    {
+        GameObject item = At<PolygonCollider2D>(name, x, 0.25f, 0.8f, 0.5f);
+        item.tag = "Grabbable";
+        item.layer = 8;
+        item.AddComponent<GrabItem>().Set("rb", Body(item, false));
+        return item;
     }
 
     static GameObject At<T>(string name, float x, float y, float width = 1, float height = 1, bool trigger = false) where T : Collider2D, new()

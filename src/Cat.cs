@@ -68,8 +68,8 @@ public class Cat : MonoBehaviour
             }
 
             // Landing after a leap makes the body kinematic, so it moves only by the velocities
-            // set in ReturnToPos.
-            if(attackMode && IsGrounded() && !goForFood)
+            // set in ReturnToPos; a cat still rising from its leap has not landed.
+            if(attackMode && IsGrounded() && !goForFood && rb.velocity.y <= 0)
             {
                 anim.SetTrigger("IsLanding");
                 anim.ResetTrigger("Attack"); 

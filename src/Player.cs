@@ -27,8 +27,8 @@ public class Player : MonoBehaviour
     
 
     /// <summary>
-    /// Once dead is set, Update skips all input, but FixedUpdate still sets horizontal velocity
-    /// from the last stored axis value.
+    /// Once dead is set, Update skips all input, and death clears the stored axis value that
+    /// FixedUpdate sets horizontal velocity from.
     /// </summary>
     bool dead = false;
     bool isGrounded;
@@ -104,11 +104,11 @@ public class Player : MonoBehaviour
                 anim.SetBool("isGrounded", false);
             }
 
-            // The grabbed object is whichever layer-8 body last collided with the player, not
-            // necessarily the one found by the overlap check.
+            // The grabbed object is the layer-8 body found by the overlap check.
             if (GrabItemOverlap()&& Input.GetKeyDown(KeyCode.LeftShift)&&!itemGrabbed)
             {
                 itemGrabbed = true;
+                objectGrabbed = Physics2D.OverlapCircle(playerFeet.position, 0.5f, grabLayer).gameObject;
                 // Making it kinematic and disabling its collider lets FixedUpdate place it under
                 // the player without physics pushing back.
                 objectGrabbed.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -179,7 +179,7 @@ public class Player : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.gameObject.layer == 8)
+        if (collision.gameObject.layer == 8 && !itemGrabbed)
         {
             objectGrabbed = collision.gameObject;
         }
@@ -197,6 +197,7 @@ public class Player : MonoBehaviour
     {
         anim.SetTrigger("Death");
         dead = true;
+        horizontal = 0;
         // Death gives an upward pop of jumpingPower with no horizontal speed.
         rb.velocity = new Vector2(0, jumpingPower);
         

@@ -107,9 +107,9 @@ public class PlayerMain : MonoBehaviour
     // Sets flag for grabObject()
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if(collision.gameObject.tag == "Grabbable")
+        if(collision.gameObject.tag == "Grabbable" && !itemGrabbed)
         {
-            // Holding one item does not stop a new Grabbable touch from replacing objectGrabbed.
+            // A new Grabbable touch replaces objectGrabbed only while nothing is held.
             objectGrabbed = collision.gameObject;
         }
 
@@ -121,9 +121,8 @@ public class PlayerMain : MonoBehaviour
 
     void OnCollisionExit2D(Collision2D collision)
     {
-        // Any collision ending, not only with the item, clears the pending grab while nothing is
-        // held.
-        if(!itemGrabbed)
+        // Only the item's own contact ending clears the pending grab while nothing is held.
+        if(!itemGrabbed && collision.gameObject == objectGrabbed)
         {
             objectGrabbed = null;
         }
@@ -178,8 +177,8 @@ public class PlayerMain : MonoBehaviour
         Debug.Log("K2");
         // All flight and walk states are cleared so the death animation plays cleanly.
         anim.SetBool("isGrounded", false);
-        anim.SetBool("isGliding", false);
-        anim.SetBool("isFlapping", false);
+        anim.SetBool("Gliding", false);
+        anim.SetBool("Flapping", false);
         anim.SetBool("Walking", false);
         anim.SetBool("isCrashing", false);
 

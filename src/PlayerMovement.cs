@@ -64,6 +64,12 @@ public class PlayerMovement : MonoBehaviour
                 FlapWings();
             }
         }
+
+        // Start falling; read here, as a button release lasts one frame
+        if(Input.GetButtonUp("Jump") && rb.velocity.y > 0f)
+        {
+            rb.velocity = new Vector2(rb.velocity.x, rb.velocity.y*0.5f);
+        }
     }
 
     void CheckIfGrounded()
@@ -96,13 +102,6 @@ public class PlayerMovement : MonoBehaviour
         }
 
         
-
-
-        // Start falling
-        if(Input.GetButtonUp("Jump") && rb.velocity.y > 0f)
-        {
-            rb.velocity = new Vector2(rb.velocity.x, rb.velocity.y*0.5f);
-        }
 
         //Checks if shift is clicked, then starts gliding if is falling
         if(Input.GetKey("left shift") & !isGrounded && rb.velocity.y <= 0f)

@@ -104,11 +104,16 @@ public class JobTests
     {
         Start(1);
         Rigidbody2D bread = Get<Rigidbody2D>("Bread");
-        Do("place Bird 9.2 0.5", "run 2", "key left ctrl", "run 1", "up left ctrl", "key space", "run 10");
+        // The grab comes on a hop, after the ground contact has ended.
+        Do("place Bird 9.2 0.5", "run 2", "key space", "run 1", "up space", "key left ctrl", "run 1", "up left ctrl", "key space", "run 10");
         Assert.True(bread.isKinematic);
         Assert.False(Get<PolygonCollider2D>("Bread").enabled);
         Assert.True(At("Bread").y > 1);
         Assert.Equal(At("Bird").y - 0.5f, At("Bread").y, 3);
+        // Touching the twig while carrying keeps the bread.
+        Do("up space", "place Bird -16.8 0.5", "run 2");
+        Assert.Equal(At("Bird").y - 0.5f, At("Bread").y, 3);
+        Assert.Equal(-16, At("Twig").x);
         Do("key left ctrl", "run 1", "up left ctrl");
         Assert.False(bread.isKinematic);
         Assert.True(Get<PolygonCollider2D>("Bread").enabled);
@@ -178,7 +183,7 @@ public class JobTests
         Assert.True(At("Cat").x < 12);
         Do("run 600");
         Assert.Equal(20, At("Cat").x, 0);
-        Assert.InRange(At("Cat").y, 2, 2.3f);
+        Assert.InRange(At("Cat").y, 0.5f, 0.8f);
         Assert.Equal(0, cat.velocity.x + cat.velocity.y);
 
         Do("place Bread 15.5 0.25", "run 100");
@@ -341,7 +346,7 @@ public class JobTests
         Do("place Bird 9.2 0.5", "run 2", "key left shift", "up left shift", "run 1");
         Assert.True(bread.isKinematic);
         Assert.False(Get<PolygonCollider2D>("Bread").enabled);
-        Do("key space", "run 20", "up space", "key left shift", "up left shift", "run 1");
+        Do("place Bird -16.8 0.5", "run 2", "key space", "run 20", "up space", "key left shift", "up left shift", "run 1");
         Assert.False(bread.isKinematic);
         Assert.True(Get<PolygonCollider2D>("Bread").enabled);
         Do("run 150");
