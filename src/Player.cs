@@ -108,7 +108,7 @@ public class Player : MonoBehaviour
             if (GrabItemOverlap()&& Input.GetKeyDown(KeyCode.LeftShift)&&!itemGrabbed)
             {
                 itemGrabbed = true;
-                objectGrabbed = Physics2D.OverlapCircle(playerFeet.position, 0.5f, grabLayer).gameObject;
+                objectGrabbed = GrabItemOverlap().gameObject;
                 // Making it kinematic and disabling its collider lets FixedUpdate place it under
                 // the player without physics pushing back.
                 objectGrabbed.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -218,7 +218,7 @@ public class Player : MonoBehaviour
         return Physics2D.OverlapCircle(playerFeet.position, 0.2f, groundLayer);
     }
 
-    private bool GrabItemOverlap()
+    private Collider2D GrabItemOverlap()
     {
         // Grab radius 0.5 is wider than the 0.2 used for ground, passthrough and food checks.
         return Physics2D.OverlapCircle(playerFeet.position, 0.5f, grabLayer);
