@@ -116,10 +116,10 @@ public class Cat : MonoBehaviour
     void Attack()
     {
         anim.SetTrigger("Attack");
-        float plainPosVertical = player.position.y - transform.position.y;
+        float playerPosVertical = player.position.y - transform.position.y;
         rb.isKinematic = false;
         // The leap goes left, rising 20 above the height gap, e.g. a player 3 higher gives 23.
-        rb.velocity = new Vector2(-moveSpeed, plainPosVertical + 20); 
+        rb.velocity = new Vector2(-moveSpeed, playerPosVertical + 20); 
     }
 
     // Checks if cat is grounded
