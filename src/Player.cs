@@ -258,7 +258,7 @@ public class Player : MonoBehaviour
         if (itemGrabbed && objectGrabbed != null)
         {
             // Holds the object half a unit below the player's position.
-            objectGrabbed.transform.position= new Vector2(transform.position.x, transform.position.y-1f/2);
+            objectGrabbed.transform.position= new Vector2(transform.position.x, transform.position.y-0.5f);
         }
 
         
